@@ -30,6 +30,7 @@ namespace TrendingExampleCS
 		public void WritesPlotFileFromCapturedDataSets()
 		{
 			PlotFileWriter writer = new PlotFileWriter();
+			writer.CaputredDate = new DateTime(2026, 12, 13, 9, 41, 7, 125);
 			writer.SamplePeriod = 0.005f;
 			writer.LoopTime = 0.001f;
 			writer.DeviceType = "RMC150";
@@ -46,6 +47,7 @@ namespace TrendingExampleCS
 			XmlDocument doc = WriteAndRead(writer);
 
 			XmlElement plot = (XmlElement)doc.SelectSingleNode("/PlotFolderRoot/Plot");
+			Assert.Equal("2026-12-13 09:41:07.125", plot.GetAttribute("CapturedDT"));
 			Assert.Equal("0.005", plot.GetAttribute("SamplePeriodS"));
 			Assert.Equal("5", plot.GetAttribute("LoopsPerInt"));
 			Assert.Equal("2", plot.GetAttribute("Items"));
