@@ -73,6 +73,19 @@ namespace TrendingExampleCS
 			Assert.Equal("2", last.GetAttribute("Int"));
 			Assert.Equal("3.25", last.GetAttribute("Item0"));
 			Assert.Equal("0.5", last.GetAttribute("Item1"));
+
+			// Short plot data throws, and the file is still closed
+			writer.PlotData[1].RemoveAt(2);
+			string path = Path.GetTempFileName();
+			try
+			{
+				Assert.Throws<ArgumentOutOfRangeException>(delegate { writer.WriteRMCToolsPlotFile(path); });
+				File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+			}
+			finally
+			{
+				File.Delete(path);
+			}
 		}
 
 		[Fact]
